@@ -124,6 +124,8 @@ public class EnemyMovement : Patrol
             // With the dead player's collider off, raycasts no longer hit it, so the lights cannot
             // raise the alarm again.
             GlobalAlarm.playerTarget.GetComponent<Collider>().enabled = false;
+            // The agent was stopped to shoot; it walks again to patrol.
+            navmeshAgent.isStopped = false;
             StartPatrol();
             GlobalAlarm.isAlarmActive = false;
         }

@@ -115,10 +115,12 @@ public class PlayerController : MonoBehaviour
         {
             m_FenceTarget.CutFence();
             // Drop clears m_Item, so keep a reference first. The collider is disabled after Drop
-            // re-enables it, which leaves the used item unpickable.
+            // re-enables it, and the target it set at pick-up is cleared (a disabled collider
+            // sends no exit), which leaves the used item unpickable.
             var item = m_Item;
             Drop(m_Item);
             item.GetComponent<BoxCollider>().enabled = false;
+            m_ItemTarget = null;
         }
     }
     

@@ -101,7 +101,17 @@ namespace UnityEngine.AI
         public bool isStopped;
         Vector3? m_Destination;
 
-        public float remainingDistance => Flat((m_Destination ?? transform.position) - transform.position).magnitude;
+        public float remainingDistance => Left.magnitude;
+
+        // The flat way left to the destination; none before one is set.
+        Vector3 Left
+        {
+            get
+            {
+                Vector3 d = (m_Destination ?? transform.position) - transform.position;
+                return new Vector3(d.x, 0, d.z);
+            }
+        }
 
         public bool SetDestination(Vector3 target)
         {
@@ -109,11 +119,9 @@ namespace UnityEngine.AI
             return true;
         }
 
-        static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
-
         internal override void Tick(float deltaTime)
         {
-            Vector3 d = Flat((m_Destination ?? transform.position) - transform.position);
+            Vector3 d = Left;
             if (enabled && !isStopped && d.sqrMagnitude > 0)
             {
                 transform.rotation = Quaternion.LookRotation(d);

@@ -57,7 +57,7 @@ public class Patrol : MonoBehaviour
     void PatrolProcess()
     {
         // Within 0.5 units of the point the guard rests for m_TimeToRest seconds.
-        if (navmeshAgent.remainingDistance <= m_PatrolStopDistance)
+        if (!navmeshAgent.pathPending && navmeshAgent.remainingDistance <= m_PatrolStopDistance)
         {
             StartIdle();
         }
@@ -90,7 +90,7 @@ public class Patrol : MonoBehaviour
 
     void CalcNextTarget()
     {
-        if(patrolInCircle)
+        if(patrolInCircle || patrolPoints.Length == 1)
         {
             if(patrolPointIndex == patrolPoints.Length-1)
             {

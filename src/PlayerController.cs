@@ -188,6 +188,7 @@ public class PlayerController : MonoBehaviour
         target.GetComponent<BoxCollider>().enabled = false;
         m_Item = target;
         playerState = State.INTERACT_WITH_ITEMS;
+        GetComponent<Rigidbody>().velocity = Vector3.zero;
         anim.SetTrigger("Pick Up");
     }
 
@@ -202,6 +203,7 @@ public class PlayerController : MonoBehaviour
         m_Item.transform.position = new Vector3(m_Item.transform.position.x, -1.0f, m_Item.transform.position.z) + transform.forward;
         m_Item = null;
         playerState = State.INTERACT_WITH_ITEMS;
+        GetComponent<Rigidbody>().velocity = Vector3.zero;
         anim.SetTrigger("Put Down");
     }
 

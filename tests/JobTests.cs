@@ -184,6 +184,19 @@ public class JobTests
         Assert.Equal(new[] { 1, 2, 1, 0 }, Visits(10));
         guard.patrolInCircle = true;
         Assert.Equal(new[] { 0, 1, 2, 0 }, Visits(10.5f));
+
+        // Placed off its first point, a guard rests only once it got there; with one point it
+        // rests on that point.
+        Level.Load();
+        EnemyMovement placed = Find<EnemyMovement>("Guard");
+        placed.transform.position = new Vector3(6, 0, -4);
+        Run(2.5f);
+        Assert.Equal(0, placed.patrolPointIndex);
+        Level.Load();
+        EnemyMovement single = Find<EnemyMovement>("Guard");
+        single.patrolPoints = new[] { single.patrolPoints[0] };
+        Run(4.5f);
+        Assert.Equal(0, single.patrolPointIndex);
     }
 
     List<int> Visits(float seconds)

@@ -92,18 +92,22 @@ namespace UnityEngine
 namespace UnityEngine.AI
 {
     /// <summary>
-    /// While enabled and not stopped, walks straight to its destination in x and z at its speed,
-    /// facing the way it walks.
+    /// A destination set in a frame becomes its path at the frame's end; until then pathPending
+    /// holds and remainingDistance reads the old path (zero before any). While enabled and not
+    /// stopped, walks straight along its path in x and z at its speed, facing the way it walks.
     /// </summary>
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
         public bool isStopped;
         Vector3? m_Destination;
+        Vector3? m_Pending;
+
+        public bool pathPending => m_Pending.HasValue;
 
         public float remainingDistance => Left.magnitude;
 
-        // The flat way left to the destination; none before one is set.
+        // The flat way left along the path; none before the first path.
         Vector3 Left
         {
             get
@@ -115,12 +119,14 @@ namespace UnityEngine.AI
 
         public bool SetDestination(Vector3 target)
         {
-            m_Destination = target;
+            m_Pending = target;
             return true;
         }
 
         internal override void Tick(float deltaTime)
         {
+            m_Destination = m_Pending ?? m_Destination;
+            m_Pending = null;
             Vector3 d = Left;
             if (enabled && !isStopped && d.sqrMagnitude > 0)
             {

@@ -34,7 +34,6 @@ public class GlobalAlarm : MonoBehaviour
         {
             if(lights[i].CheckIfPlayerIsVisible())
             {
-                isPlayerVisible = true;
                 isAlarmActive = isPlayerVisible = true;
                 break;
             }
